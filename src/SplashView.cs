@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Xml.Serialization;
+[AddComponentMenu("11_Core/SplashView")]
+public class SplashView : GoBase {
+
+    public SplashView ()
+    {
+    }
+
+    protected override void Start ()
+    {
+        base.Start();
+        // Holds the splash for two seconds, then loads the Start scene in the background.
+        Invoke("GoToView", 2);
+    }
+
+    void GoToView() 
+    {
+        Application.LoadLevelAsync("Start");
+    }
+}
