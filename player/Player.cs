@@ -1,0 +1,328 @@
+// The start: does the engine's part and no more. It registers the scenes Splash, Start and Main,
+// builds each one with a blank placeholder object for every public field that a script leaves to
+// the scene, loads Splash, runs the frame loop on game time and reads typed commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+using UnityEngine;
+
+public class Player
+{
+    private static readonly Vector3 HidePos = new Vector3(0f, 2000f, 0f);
+
+    // Templates: what the code takes from their copies.
+    private static readonly Dictionary<string, Type[]> TemplateTable = new Dictionary<string, Type[]>
+    {
+        { "goPopItemPrefab", new[] { typeof(GoPopItem), typeof(BoxCollider) } },
+        { "goPopSkillPrefab", new[] { typeof(GoPopSkill), typeof(UISpriteAnimation) } },
+        { "goPopEffectPrefab", new[] { typeof(GoPopEffect), typeof(UISpriteAnimation) } },
+        { "goPopHUDPrefab", new[] { typeof(GoPopHUD) } },
+        { "numberItemPrefab", new[] { typeof(GoNumberItem), typeof(UISprite) } },
+        { "goNumberPrefab", new[] { typeof(GoNumber) } },
+        { "goShopDiamondPrefab", new[] { typeof(GoShopBuy) } },
+        { "goShopMagicPrefab", new[] { typeof(GoShopChange) } },
+        { "goShopRefreshPrefab", new[] { typeof(GoShopChange) } },
+        { "goHelpBonusItemPrefab", new[] { typeof(GoHelpBonusItem) } },
+        { "goHelpBonusHeaderPrefab", new Type[0] },
+        { "MgtMusicPrefab", new[] { typeof(MgtMusic), typeof(AudioSource) } },
+        { "MgtSoundPrefab", new[] { typeof(MgtSound) } },
+        { "MgtAndroidSDKPrefab", new[] { typeof(MgtAndroidSDK) } },
+        { "MgtAdPrefab", new[] { typeof(MgtAd) } },
+    };
+
+    // Companions looked up on the same object, by the component's type or by the field's name.
+    private static readonly Dictionary<Type, Type> TypeCompanions = new Dictionary<Type, Type>
+    {
+        { typeof(GoButton), typeof(BoxCollider) },
+        { typeof(GoNumber), typeof(UITable) },
+        { typeof(GoMsg), typeof(UIPanel) },
+        { typeof(GoStar), typeof(UISpriteAnimation) },
+    };
+
+    private static readonly Dictionary<string, Type> NameCompanions = new Dictionary<string, Type>
+    {
+        { "button_resume", typeof(GoButtonEnable) },
+        { "button_sound", typeof(GoButtonToggle) },
+        { "button_sale", typeof(GoButtonSale) },
+        { "texture_Ad", typeof(GoButton) },
+        { "goHelpBonusContain", typeof(UIGrid) },
+        { "goShopDiamondContain", typeof(UIGrid) },
+        { "goShopMagicContain", typeof(UIGrid) },
+        { "goShopRefreshContain", typeof(UIGrid) },
+    };
+
+    // Panels that the scene places off screen until the code shows them.
+    private static readonly HashSet<string> HiddenPanels = new HashSet<string>
+    {
+        "goHelpContain", "goShopContain", "goSaleContain", "goBackContain", "goUseMagic", "goUseRefresh",
+        "goUseRevival", "goTutorial1", "goTutorial2", "goTutorial3",
+    };
+
+    private readonly TextWriter output;
+    private readonly Dictionary<string, GameObject> templates = new Dictionary<string, GameObject>();
+
+    public Player(TextWriter output)
+    {
+        this.output = output;
+        Engine.Reset();
+        Engine.RegisterScene("Splash", () => Scene(typeof(SplashView)));
+        Engine.RegisterScene("Start", () => Scene(typeof(StartView), typeof(GoMsg), typeof(GoStar)));
+        Engine.RegisterScene("Main", () => Scene(typeof(MainView), typeof(GoMsg)));
+        Application.LoadLevel("Splash");
+    }
+
+    public static void Main(string[] args)
+    {
+        Player player = new Player(Console.Out);
+        string line;
+        while (!Engine.HasQuit && (line = Console.ReadLine()) != null && line.Trim() != "quit")
+        {
+            player.Run(line);
+        }
+    }
+
+    public void Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        switch (words[0])
+        {
+            case "show":
+                Show();
+                break;
+            case "click":
+                Click(words.Length > 1 ? words[1] : string.Empty);
+                break;
+            case "tap":
+                Tap(words);
+                break;
+            case "key":
+                Engine.PressKey(KeyCode.Escape);
+                Frame();
+                break;
+            case "wait":
+                for (int i = (int)Math.Round(double.Parse(words[1]) * 30); i > 0 && !Engine.HasQuit; i--) Frame();
+                break;
+            default:
+                output.WriteLine("commands: show, click PATH, tap X Y [PANEL], key escape, wait SECONDS, quit");
+                break;
+        }
+    }
+
+    private void Frame()
+    {
+        Engine.Step();
+        if (Engine.HasQuit) output.WriteLine("the game quit");
+    }
+
+    #region Scenes
+
+    private void Scene(params Type[] types)
+    {
+        templates.Clear();
+        GameObject root = new GameObject("UI Root");
+        root.AddComponent<UIRoot>();
+        root.AddComponent<GoRoot>();
+        foreach (Type type in types) Placeholder(root, type.Name, type);
+    }
+
+    private Component Placeholder(GameObject parent, string name, Type type)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        if (HiddenPanels.Contains(name)) go.transform.localPosition = HidePos;
+        if (name == "texture_Ad") go.SetActive(false);
+        Component component = Add(go, type);
+        if (NameCompanions.ContainsKey(name)) Add(go, NameCompanions[name]);
+        return component;
+    }
+
+    private Component Add(GameObject go, Type type)
+    {
+        Component component = go.AddComponent(type);
+        if (TypeCompanions.ContainsKey(type)) Add(go, TypeCompanions[type]);
+        Fill(component);
+        return component;
+    }
+
+    private GameObject Template(string name)
+    {
+        if (templates.ContainsKey(name)) return templates[name];
+        GameObject go = new GameObject(name);
+        Engine.MakeAsset(go);
+        templates[name] = go;
+        foreach (Type type in TemplateTable[name]) Add(go, type);
+        return go;
+    }
+
+    // Each public field that a script leaves to the scene gets a blank placeholder named after it.
+    private void Fill(Component component)
+    {
+        if (!(component is GoBase || component is GoBack)) return;
+        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (field.DeclaringType.Namespace == "UnityEngine") continue;
+            object value = Value(component, field);
+            if (value != null) field.SetValue(component, value);
+        }
+    }
+
+    private object Value(Component owner, FieldInfo field)
+    {
+        string name = field.Name;
+        Type type = field.FieldType;
+        object current = field.GetValue(owner);
+
+        if (type == typeof(GameObject))
+        {
+            if (name.EndsWith("Prefab")) return Template(name);
+            GameObject go = new GameObject(name);
+            go.transform.parent = owner.transform;
+            if (NameCompanions.ContainsKey(name)) Add(go, NameCompanions[name]);
+            return go;
+        }
+        if (typeof(Component).IsAssignableFrom(type)) return Placeholder(owner.gameObject, name, type);
+        if (type == typeof(AudioClip[]))
+        {
+            return Enumerable.Range(0, name == "Sounds" ? 9 : 1).Select((i) => new AudioClip { name = name + i }).ToArray();
+        }
+        if (type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()))
+        {
+            int count = owner is GoHelp ? 2 : owner is GoShop ? 3 : 5;
+            Array array = Array.CreateInstance(type.GetElementType(), count);
+            for (int i = 0; i < count; i++)
+            {
+                Component toggle = Placeholder(owner.gameObject, name + i, type.GetElementType());
+                Add(toggle.gameObject, typeof(GoButton));
+                array.SetValue(toggle, i);
+            }
+            if (owner is GoUseMagic)
+            {
+                for (int i = 0; i < count; i++) ((GoButtonToggle)array.GetValue(i)).selectedSpriteName = (i + 1).ToString();
+            }
+            return array;
+        }
+        if (type == typeof(string) && current == null)
+        {
+            if (name == "format") return "{0}";
+            if (name.StartsWith("color") && name.EndsWith("SpriteName")) return name.Substring(5, 1);
+            return name;
+        }
+        if (type == typeof(int) && (int)current == 0 && name.StartsWith("numberItem"))
+        {
+            return name == "numberItemWidth" ? 20 : 30;
+        }
+        if (type == typeof(Vector3))
+        {
+            if (name == "goHidePos") return HidePos;
+            if (name == "goPopHUDPos") return new Vector3(0f, 330f, 0f);
+        }
+        return null;
+    }
+
+    #endregion
+
+    #region Commands
+
+    private static string PathOf(GameObject go)
+    {
+        Transform parent = go.transform.parent;
+        return parent == null ? go.name : PathOf(parent.gameObject) + "/" + go.name;
+    }
+
+    // What a player would see: active, not in a panel off screen, not in a faded panel.
+    private static IEnumerable<GameObject> Visible(GameObject go)
+    {
+        if (!go.activeInHierarchy || go.transform.localPosition == HidePos) yield break;
+        UIPanel panel = go.GetComponent<UIPanel>();
+        if (panel != null && panel.alpha <= 0f) yield break;
+        yield return go;
+        if (go.GetComponent<GoNumber>() != null) yield break;
+        foreach (Transform child in go.transform)
+        {
+            foreach (GameObject each in Visible(child.gameObject)) yield return each;
+        }
+    }
+
+    private static IEnumerable<GameObject> Visible()
+    {
+        return Engine.Roots.SelectMany(Visible);
+    }
+
+    private static GameObject FindVisible(string path)
+    {
+        return Visible().FirstOrDefault((each) => PathOf(each) == path || PathOf(each).EndsWith("/" + path));
+    }
+
+    private void Show()
+    {
+        output.WriteLine("scene: " + Engine.SceneName);
+        List<string> buttons = new List<string>();
+        MainView main = Visible().Select((each) => each.GetComponent<MainView>()).FirstOrDefault((each) => each != null);
+        GameObject board = main == null ? null : main.goPopItemContain;
+
+        foreach (GameObject go in Visible())
+        {
+            string path = PathOf(go);
+            UILabel label = go.GetComponent<UILabel>();
+            GoNumber number = go.GetComponent<GoNumber>();
+            GoPopItem heart = go.GetComponent<GoPopItem>();
+            GoButton button = go.GetComponent<GoButton>();
+            if (label != null && label.text.Length > 0) output.WriteLine(path + ": " + label.text);
+            if (number != null) output.WriteLine(path + ": " + number.Number);
+            if (heart != null && go.transform.parent.gameObject != board) output.WriteLine(path + ": heart " + heart.Item.X + " " + heart.Item.Y);
+            if (button != null && button.collider.enabled) buttons.Add(path);
+        }
+        output.WriteLine("buttons: " + string.Join(", ", buttons));
+
+        if (board == null || !Visible().Contains(board)) return;
+        char[,] cells = new char[9, 9];
+        for (int x = 0; x < 9; x++) for (int y = 0; y < 9; y++) cells[x, y] = '.';
+        foreach (Transform child in board.transform)
+        {
+            GoPopItem heart = child.GetComponent<GoPopItem>();
+            if (heart != null && child.gameObject.activeInHierarchy) cells[heart.Item.X, heart.Item.Y] = (char)(heart.sprite.spriteName[0] - 1);
+        }
+        for (int y = 8; y >= 0; y--)
+        {
+            output.WriteLine(new string(Enumerable.Range(0, 9).Select((x) => cells[x, y]).ToArray()));
+        }
+    }
+
+    private void Click(string path)
+    {
+        GameObject go = FindVisible(path);
+        if (go == null || go.GetComponent<Collider>() == null || !go.GetComponent<Collider>().enabled)
+        {
+            output.WriteLine("nothing to click at " + path);
+            return;
+        }
+        go.SendMessage("OnClick");
+        Frame();
+    }
+
+    private void Tap(string[] words)
+    {
+        int x = int.Parse(words[1]), y = int.Parse(words[2]);
+        GameObject panel = words.Length > 3 ? FindVisible(words[3]) : null;
+        if (words.Length <= 3)
+        {
+            MainView main = Visible().Select((each) => each.GetComponent<MainView>()).FirstOrDefault((each) => each != null);
+            panel = main == null ? null : main.goPopItemContain;
+        }
+        GoPopItem heart = panel == null ? null : Visible(panel).Select((each) => each.GetComponent<GoPopItem>())
+            .FirstOrDefault((each) => each != null && each.Item != null && each.Item.X == x && each.Item.Y == y && each.collider.enabled);
+        if (heart == null)
+        {
+            output.WriteLine("no heart at " + x + " " + y);
+            return;
+        }
+        heart.SendMessage("OnClick");
+        Frame();
+    }
+
+    #endregion
+}
