@@ -303,9 +303,12 @@ namespace UnityEngine
             return value;
         }
 
+        private static readonly Dictionary<(Type, string), List<MethodInfo>> methods = new Dictionary<(Type, string), List<MethodInfo>>();
+
         internal static IEnumerable<MethodInfo> FindMethods(Type type, string name)
         {
-            var found = new List<MethodInfo>();
+            if (methods.TryGetValue((type, name), out var cached)) return cached;
+            var found = methods[(type, name)] = new List<MethodInfo>();
             for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
                 found.AddRange(type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
