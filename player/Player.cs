@@ -137,6 +137,7 @@ public class Player
         if (name == "texture_Ad") go.SetActive(false);
         Component component = Add(go, type);
         if (NameCompanions.ContainsKey(name)) Add(go, NameCompanions[name]);
+        if (name == "texture_Ad") ((UIWidget)component).SetDimensions(400, 300);
         return component;
     }
 

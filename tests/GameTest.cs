@@ -32,7 +32,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         AndroidJavaObject.PayData = string.Empty;
-        Directory.Delete(DataPath, true);
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
         Xunit.Assert.Equal(string.Empty, errors.ToString());
     }
 

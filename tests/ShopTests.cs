@@ -1,0 +1,68 @@
+using UnityEngine;
+using Xunit;
+
+public class ShopTests : GameTest
+{
+    [Fact]
+    public void ShopExchangesDiamondsAndWithoutEnoughShowsTheSale()
+    {
+        MgtCore.Diamond = 20;
+        Start();
+        Run("click button_shop", "click goShopMagicContain/goShopMagicPrefab(Clone)/button_change");
+        Assert.Equal(17, MgtCore.Diamond);
+        Assert.Equal(4, MgtCore.Magic);
+        string screen = Show();
+        Assert.Contains("GoMsg/text: 成功兑换口红1个", screen);
+        Assert.Contains("goShopContain/diamond: 17", screen);
+
+        Run("click goShopRefreshContain/goShopRefreshPrefab(Clone)/button_change");
+        Assert.Equal(15, MgtCore.Diamond);
+        Assert.Equal(4, MgtCore.Refresh);
+
+        MgtCore.Diamond = 1;
+        Run("click goShopContain/button_toggles2", "wait 0.5", "click goShopRefreshContain/goShopRefreshPrefab(Clone)/button_change");
+        Assert.Equal(1, MgtCore.Diamond);
+        Assert.Equal(4, MgtCore.Refresh);
+        Assert.Contains("GoMsg/text: 钻石不足", Show());
+        Assert.True(Shown(Find<StartView>().goSaleContain));
+        Assert.True(Find<StartView>().goShopContain.button_toggles[0].ButtonToggle);
+
+        Run("wait 2.1");
+        Assert.DoesNotContain("GoMsg/text", Show());
+    }
+
+    [Fact]
+    public void BuyingDiamondsAddsThemOnlyWhenPaid()
+    {
+        Start();
+        Run("click button_shop", "click goShopDiamondContain/goShopDiamondPrefab(Clone)/button_buy", "wait 0.1");
+        Assert.Contains("GoMsg/text: 购买取消，未扣款", Show());
+        Assert.Equal(10, MgtCore.Diamond);
+
+        AndroidJavaObject.PayData = "paid";
+        Run("wait 0.5", "click goShopDiamondContain/goShopDiamondPrefab(Clone)/button_buy", "wait 0.1");
+        Assert.Equal(15, MgtCore.Diamond);
+        Assert.Contains("GoMsg/text: 成功购买钻石5个", Show());
+    }
+
+    [Fact]
+    public void GiftPackFromTheSalePanelAndTheShopAddsOnlyWhenPaid()
+    {
+        Start();
+        Run("click button_sale", "click goSaleContain/button_ok", "wait 0.1");
+        Assert.True(Shown(Find<StartView>().goSaleContain));
+        Assert.Contains("GoMsg/text: 购买取消，未扣款", Show());
+        Assert.Equal(10, MgtCore.Diamond);
+
+        AndroidJavaObject.PayData = "paid";
+        Run("wait 0.5", "click goSaleContain/button_ok", "wait 0.1");
+        Assert.Equal(60, MgtCore.Diamond);
+        Assert.Equal(11, MgtCore.Magic);
+        Assert.Equal(11, MgtCore.Refresh);
+        Assert.Contains("GoMsg/text: 成功购买优惠大礼包", Show());
+
+        Run("click goSaleContain/button_close", "click button_shop", "click goShopContain/button_sale", "wait 0.1");
+        Assert.Equal(110, MgtCore.Diamond);
+        Assert.Contains("goShopContain/diamond: 110", Show());
+    }
+}
