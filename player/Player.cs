@@ -52,6 +52,7 @@ public class Player
         { "goShopDiamondContain", typeof(UIGrid) },
         { "goShopMagicContain", typeof(UIGrid) },
         { "goShopRefreshContain", typeof(UIGrid) },
+        { "trigger", typeof(BoxCollider) },
     };
 
     // Panels that the scene places off screen until the code shows them.
@@ -308,6 +309,13 @@ public class Player
     private void Tap(string[] words)
     {
         int x = int.Parse(words[1]), y = int.Parse(words[2]);
+        // The lipstick's overlay takes the touch until a colour is picked.
+        GameObject overlay = FindVisible("trigger");
+        if (overlay != null)
+        {
+            output.WriteLine("the tap is taken by " + PathOf(overlay));
+            return;
+        }
         GameObject panel = words.Length > 3 ? FindVisible(words[3]) : null;
         if (words.Length <= 3)
         {
