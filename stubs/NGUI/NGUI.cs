@@ -53,11 +53,10 @@ public class UIRoot : MonoBehaviour
     public int manualHeight = 800;
 }
 
-/// <summary>Lays its children out in rows of cellWidth on the update after repositionNow is set.</summary>
+/// <summary>Lays its children out one under another on the update after repositionNow is set.</summary>
 public class UIGrid : MonoBehaviour
 {
     public bool repositionNow;
-    public float cellWidth = 200f;
     public float cellHeight = 200f;
 
     private void Update()

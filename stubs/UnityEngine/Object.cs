@@ -56,10 +56,6 @@ namespace UnityEngine
         internal bool keep;
         internal bool asset;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -157,11 +153,6 @@ namespace UnityEngine
         public void SendMessage(string methodName)
         {
             gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            gameObject.SendMessage(methodName, value);
         }
     }
 
