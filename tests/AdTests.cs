@@ -24,6 +24,7 @@ public class AdTests : GameTest
             SkipTutorials();
             MgtCore.Diamond = 0;
             MgtCore.BestScore = 5000;
+            Save(5, 100, 0f, "001");
             Start();
             var clock = Stopwatch.StartNew();
             while (MgtAd.Instance.Texture == null && clock.Elapsed < TimeSpan.FromSeconds(20))
@@ -32,8 +33,7 @@ public class AdTests : GameTest
                 Run("wait 0.1");
             }
 
-            Resume(5, 100, 0f, "001");
-            Run("tap 0 0", "wait 4");
+            Run("click button_resume", "wait 2.5", "tap 0 0", "wait 4");
 
             GoLevelOver panel = Main.goLevelOverContain;
             Assert.True(Shown(panel));

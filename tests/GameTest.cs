@@ -91,8 +91,8 @@ public abstract class GameTest : IDisposable
         MgtCore.Tutorial = new MgtCoreTutorial { Step1 = true, Step2 = true, Step3 = true };
     }
 
-    /// <summary>Starts, saves a game with this board (rows top first) and resumes it.</summary>
-    protected void Resume(int level, int score, float specialProgress, params string[] rows)
+    /// <summary>Saves a game for Resume with this board, rows top first.</summary>
+    protected static void Save(int level, int score, float specialProgress, params string[] rows)
     {
         var items = new List<DPopItem>();
         for (int row = 0; row < rows.Length; row++)
@@ -103,8 +103,14 @@ public abstract class GameTest : IDisposable
             }
         }
         MgtCore.Pref = new MgtCorePref { ItemList = items, Level = level, Score = score, SpecialProgress = specialProgress };
-        Player = new Player(Output);
-        Run("wait 3", "click button_resume", "wait 2.5");
+    }
+
+    /// <summary>Starts with this game saved and resumes it.</summary>
+    protected void Resume(int level, int score, float specialProgress, params string[] rows)
+    {
+        Save(level, score, specialProgress, rows);
+        Start();
+        Run("click button_resume", "wait 2.5");
     }
 
     /// <summary>The board as the hearts on screen show it, rows top first.</summary>
