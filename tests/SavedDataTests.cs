@@ -24,6 +24,16 @@ public class SavedDataTests : GameTest
     }
 
     [Fact]
+    public void AnUnreadableSettingsFileTurnsSoundOn()
+    {
+        Directory.CreateDirectory(DataPath);
+        File.WriteAllText(Path.Combine(DataPath, "5.data"), "not xml");
+        Start();
+        Assert.True(MgtSound.Instance.Sound);
+        Assert.True(MgtMusic.Instance.GetComponent<UnityEngine.AudioSource>().isPlaying);
+    }
+
+    [Fact]
     public void TipsRotateAndCarryOnThroughTheirFile()
     {
         Assert.Equal("每次消除得越多获得分数越多", MgtCore.GameTips);

@@ -28,6 +28,10 @@ public class StartTests : GameTest
         Assert.NotNull(MgtAndroidSDK.Instance);
         Assert.NotNull(MgtAd.Instance);
         Assert.Contains(Engine.Roots, (each) => each.name == "MgtMusic");
+
+        Run("click button_resume");
+        Assert.Contains("nothing to click at button_resume", Output.ToString());
+        Assert.Equal("Start", Engine.SceneName);
     }
 
     [Fact]

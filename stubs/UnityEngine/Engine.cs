@@ -111,15 +111,15 @@ namespace UnityEngine
             foreach (var action in actions) Safe(action);
 
             StartPending();
-            foreach (var each in Behaviours()) Call(each, "FixedUpdate");
-            foreach (var each in Behaviours()) Call(each, "Update");
+            CallAll("FixedUpdate");
+            CallAll("Update");
             foreach (var each in invokes.Where((i) => i.At <= Time.time).OrderBy((i) => i.At).ToList())
             {
                 invokes.Remove(each);
                 if (!each.Owner.destroyed) Call(each.Owner, each.Method);
             }
             RunRoutines(false);
-            foreach (var each in Behaviours()) Call(each, "LateUpdate");
+            CallAll("LateUpdate");
             RunRoutines(true);
 
             while (destroyQueue.Count > 0)
@@ -175,10 +175,15 @@ namespace UnityEngine
             return !each.destroyed && each.enabled && each.gameObject.activeInHierarchy;
         }
 
-        private static List<MonoBehaviour> Behaviours()
+        // Every started behaviour that is still alive when its turn comes.
+        private static void CallAll(string name)
         {
-            return roots.ToList().SelectMany(Tree).SelectMany((go) => go.components.OfType<MonoBehaviour>())
-                .Where((each) => each.started && Alive(each)).ToList();
+            var behaviours = roots.ToList().SelectMany(Tree).SelectMany((go) => go.components.OfType<MonoBehaviour>())
+                .Where((each) => each.started).ToList();
+            foreach (var each in behaviours)
+            {
+                if (Alive(each)) Call(each, name);
+            }
         }
 
         private static void StartPending()
