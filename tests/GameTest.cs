@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -91,8 +90,8 @@ public abstract class GameTest : IDisposable
         MgtCore.Tutorial = new MgtCoreTutorial { Step1 = true, Step2 = true, Step3 = true };
     }
 
-    /// <summary>Saves a game for Resume with this board, rows top first.</summary>
-    protected static void Save(int level, int score, float specialProgress, params string[] rows)
+    /// <summary>Hearts from rows top first, as the player shows the board: a digit is a colour, '.' none.</summary>
+    public static List<DPopItem> Items(params string[] rows)
     {
         var items = new List<DPopItem>();
         for (int row = 0; row < rows.Length; row++)
@@ -102,7 +101,13 @@ public abstract class GameTest : IDisposable
                 if (rows[row][x] != '.') items.Add(new DPopItem { X = x, Y = rows.Length - 1 - row, Color = rows[row][x] - '0' });
             }
         }
-        MgtCore.Pref = new MgtCorePref { ItemList = items, Level = level, Score = score, SpecialProgress = specialProgress };
+        return items;
+    }
+
+    /// <summary>Saves a game for Resume with this board.</summary>
+    protected static void Save(int level, int score, float specialProgress, params string[] rows)
+    {
+        MgtCore.Pref = new MgtCorePref { ItemList = Items(rows), Level = level, Score = score, SpecialProgress = specialProgress };
     }
 
     /// <summary>Starts with this game saved and resumes it.</summary>
@@ -113,16 +118,11 @@ public abstract class GameTest : IDisposable
         Run("click button_resume", "wait 2.5");
     }
 
-    /// <summary>The board as the hearts on screen show it, rows top first.</summary>
-    protected static string Board()
+    /// <summary>The board as the player shows it, rows top first.</summary>
+    protected string Board()
     {
-        var rows = Enumerable.Range(0, 9).Select((y) => Enumerable.Repeat('.', 9).ToArray()).ToArray();
-        foreach (Transform child in Main.goPopItemContain.transform)
-        {
-            var heart = child.GetComponent<GoPopItem>();
-            rows[8 - heart.Item.Y][heart.Item.X] = (char)(heart.sprite.spriteName[0] - 1);
-        }
-        return string.Join("\n", rows.Select((each) => new string(each)));
+        string[] lines = Show().TrimEnd().Split('\n');
+        return string.Join("\n", lines.Skip(lines.Length - 9));
     }
 
     /// <summary>The board as DPopManager holds it, in the same form.</summary>

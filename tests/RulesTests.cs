@@ -9,19 +9,10 @@ using Xunit;
 
 public class RulesTests
 {
-    // Rows top first, as the player shows the board; a digit is a colour, '.' no heart.
     private static DPopManager Board(params string[] rows)
     {
-        var items = new List<DPopItem>();
-        for (int row = 0; row < rows.Length; row++)
-        {
-            for (int x = 0; x < rows[row].Length; x++)
-            {
-                if (rows[row][x] != '.') items.Add(new DPopItem { X = x, Y = rows.Length - 1 - row, Color = rows[row][x] - '0' });
-            }
-        }
         var manager = new DPopManager();
-        manager.Init(rows[0].Length, rows.Length, 5, 1, 0, 0f, items);
+        manager.Init(rows[0].Length, rows.Length, 5, 1, 0, 0f, GameTest.Items(rows));
         return manager;
     }
 

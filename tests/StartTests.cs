@@ -52,7 +52,6 @@ public class StartTests : GameTest
         Assert.Contains("goInfoContain/score: 分数：0", screen);
         Assert.Equal(81, Main.goPopItemContain.transform.childCount);
         Assert.Equal(Model(), Board());
-        Assert.Contains(Board(), screen);
     }
 
     [Fact]
