@@ -73,6 +73,7 @@ public class Player
         Engine.RegisterScene("Start", () => Scene(typeof(StartView), typeof(GoMsg), typeof(GoStar)));
         Engine.RegisterScene("Main", () => Scene(typeof(MainView), typeof(GoMsg)));
         Application.LoadLevel("Splash");
+        Engine.Step();
     }
 
     public static void Main(string[] args)
@@ -89,23 +90,26 @@ public class Player
     {
         string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
-        switch (words[0])
+        switch (words.Length > 1 || words[0] == "show" ? words[0] : string.Empty)
         {
             case "show":
                 Show();
                 break;
             case "click":
-                Click(words.Length > 1 ? words[1] : string.Empty);
+                Click(words[1]);
                 break;
             case "tap":
-                Tap(words);
+                if (words.Length > 2 && int.TryParse(words[1], out int x) && int.TryParse(words[2], out int y)) Tap(x, y, words.Length > 3 ? words[3] : null);
+                else goto default;
                 break;
             case "key":
+                if (words[1] != "escape") goto default;
                 Engine.PressKey(KeyCode.Escape);
                 Frame();
                 break;
             case "wait":
-                for (int i = (int)Math.Round(double.Parse(words[1]) * 30); i > 0 && !Engine.HasQuit; i--) Frame();
+                if (!double.TryParse(words[1], out double seconds)) goto default;
+                for (int i = (int)Math.Round(seconds * 30); i > 0 && !Engine.HasQuit; i--) Frame();
                 break;
             default:
                 output.WriteLine("commands: show, click PATH, tap X Y [PANEL], key escape, wait SECONDS, quit");
@@ -306,9 +310,8 @@ public class Player
         Frame();
     }
 
-    private void Tap(string[] words)
+    private void Tap(int x, int y, string panelPath)
     {
-        int x = int.Parse(words[1]), y = int.Parse(words[2]);
         // The lipstick's overlay takes the touch until a colour is picked.
         GameObject overlay = FindVisible("trigger");
         if (overlay != null)
@@ -316,8 +319,8 @@ public class Player
             output.WriteLine("the tap is taken by " + PathOf(overlay));
             return;
         }
-        GameObject panel = words.Length > 3 ? FindVisible(words[3]) : null;
-        if (words.Length <= 3)
+        GameObject panel = panelPath == null ? null : FindVisible(panelPath);
+        if (panelPath == null)
         {
             MainView main = Visible().Select((each) => each.GetComponent<MainView>()).FirstOrDefault((each) => each != null);
             panel = main == null ? null : main.goPopItemContain;
