@@ -263,12 +263,18 @@ public class Player
         return Visible().FirstOrDefault((each) => PathOf(each) == path || PathOf(each).EndsWith("/" + path));
     }
 
+    // The board's hearts on Main, null elsewhere.
+    private static GameObject Board()
+    {
+        MainView main = Visible().Select((each) => each.GetComponent<MainView>()).FirstOrDefault((each) => each != null);
+        return main == null ? null : main.goPopItemContain;
+    }
+
     private void Show()
     {
         output.WriteLine("scene: " + Engine.SceneName);
         List<string> buttons = new List<string>();
-        MainView main = Visible().Select((each) => each.GetComponent<MainView>()).FirstOrDefault((each) => each != null);
-        GameObject board = main == null ? null : main.goPopItemContain;
+        GameObject board = Board();
 
         foreach (GameObject go in Visible())
         {
@@ -319,12 +325,7 @@ public class Player
             output.WriteLine("the tap is taken by " + PathOf(overlay));
             return;
         }
-        GameObject panel = panelPath == null ? null : FindVisible(panelPath);
-        if (panelPath == null)
-        {
-            MainView main = Visible().Select((each) => each.GetComponent<MainView>()).FirstOrDefault((each) => each != null);
-            panel = main == null ? null : main.goPopItemContain;
-        }
+        GameObject panel = panelPath == null ? Board() : FindVisible(panelPath);
         GoPopItem heart = panel == null ? null : Visible(panel).Select((each) => each.GetComponent<GoPopItem>())
             .FirstOrDefault((each) => each != null && each.Item != null && each.Item.X == x && each.Item.Y == y && each.collider.enabled);
         if (heart == null)
