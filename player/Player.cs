@@ -96,7 +96,9 @@ public class Player
                 Show();
                 break;
             case "click":
-                Click(words[1]);
+                int n = 1;
+                if (words.Length > 2 && (!int.TryParse(words[2], out n) || n < 1)) goto default;
+                Click(words[1], n);
                 break;
             case "tap":
                 if (words.Length > 2 && int.TryParse(words[1], out int x) && int.TryParse(words[2], out int y)) Tap(x, y, words.Length > 3 ? words[3] : null);
@@ -112,7 +114,7 @@ public class Player
                 for (int i = (int)Math.Round(seconds * 30); i > 0 && !Engine.HasQuit; i--) Frame();
                 break;
             default:
-                output.WriteLine("commands: show, click PATH, tap X Y [PANEL], key escape, wait SECONDS, quit");
+                output.WriteLine("commands: show, click PATH [N], tap X Y [PANEL], key escape, wait SECONDS, quit");
                 break;
         }
     }
@@ -173,6 +175,14 @@ public class Player
             if (field.DeclaringType.Namespace == "UnityEngine") continue;
             object value = Value(component, field);
             if (value != null) field.SetValue(component, value);
+        }
+        // The shop's tabs hold its three lists, in the order of GoShop.Init; only the first starts in view.
+        if (component is GoShop shop)
+        {
+            GameObject[] contents = { shop.goShopDiamondContain, shop.goShopMagicContain, shop.goShopRefreshContain };
+            for (int i = 0; i < contents.Length; i++) shop.button_toggles[i].content = contents[i];
+            contents[1].SetActive(false);
+            contents[2].SetActive(false);
         }
     }
 
@@ -283,8 +293,11 @@ public class Player
             GoNumber number = go.GetComponent<GoNumber>();
             GoPopItem heart = go.GetComponent<GoPopItem>();
             GoButton button = go.GetComponent<GoButton>();
+            GoButtonToggle toggle = go.GetComponent<GoButtonToggle>();
             if (label != null && label.text.Length > 0) output.WriteLine(path + ": " + label.text);
             if (number != null) output.WriteLine(path + ": " + number.Number);
+            if (toggle != null) output.WriteLine(path + ": " + (toggle.ButtonToggle ? "on" : "off"));
+            if (IsImage(go)) output.WriteLine(path + ": image");
             if (heart != null && go.transform.parent.gameObject != board) output.WriteLine(path + ": heart " + heart.Item.X + " " + heart.Item.Y);
             if (button != null && button.collider.enabled) buttons.Add(path);
         }
@@ -293,21 +306,41 @@ public class Player
         if (board == null || !Visible().Contains(board)) return;
         char[,] cells = new char[9, 9];
         for (int x = 0; x < 9; x++) for (int y = 0; y < 9; y++) cells[x, y] = '.';
+        // The hint's hearts, which MainView keeps flashing until the next tap.
+        FieldInfo field = typeof(MainView).GetField("flashingItemList", BindingFlags.NonPublic | BindingFlags.Instance);
+        List<GoPopItem> hinted = (List<GoPopItem>)field.GetValue(board.transform.parent.GetComponent<MainView>());
+        List<string> flashing = new List<string>();
         foreach (Transform child in board.transform)
         {
             GoPopItem heart = child.GetComponent<GoPopItem>();
-            if (heart != null && child.gameObject.activeInHierarchy) cells[heart.Item.X, heart.Item.Y] = (char)(heart.sprite.spriteName[0] - 1);
+            if (heart == null || !child.gameObject.activeInHierarchy) continue;
+            cells[heart.Item.X, heart.Item.Y] = (char)(heart.sprite.spriteName[0] - 1);
+            if (hinted.Contains(heart)) flashing.Add(heart.Item.X + " " + heart.Item.Y);
         }
         for (int y = 8; y >= 0; y--)
         {
             output.WriteLine(new string(Enumerable.Range(0, 9).Select((x) => cells[x, y]).ToArray()));
         }
+        if (flashing.Count > 0) output.WriteLine("flashing: " + string.Join(", ", flashing));
     }
 
-    private void Click(string path)
+    // An image a player sees by itself: not a heart's sprite, not a part of a button.
+    private static bool IsImage(GameObject go)
     {
-        GameObject go = FindVisible(path);
-        if (go == null || go.GetComponent<Collider>() == null || !go.GetComponent<Collider>().enabled)
+        if (go.GetComponent<UISprite>() == null && go.GetComponent<UITexture>() == null) return false;
+        for (Transform parent = go.transform.parent; parent != null; parent = parent.parent)
+        {
+            if (parent.GetComponent<GoButton>() != null || parent.GetComponent<GoPopItem>() != null) return false;
+        }
+        return true;
+    }
+
+    // The Nth (from 1) of the visible objects with that path that can be tapped, in show's order.
+    private void Click(string path, int n)
+    {
+        GameObject go = Visible().Where((each) => PathOf(each) == path || PathOf(each).EndsWith("/" + path))
+            .Where((each) => each.GetComponent<Collider>() != null && each.GetComponent<Collider>().enabled).Skip(n - 1).FirstOrDefault();
+        if (go == null)
         {
             output.WriteLine("nothing to click at " + path);
             return;

@@ -21,6 +21,9 @@ public class LevelEndTests : GameTest
 
         Run("wait 1.8");
         Assert.True(Shown(Main.goLevelUpContain));
+        screen = Show();
+        Assert.Contains("goLevelUpContain/texture_Bg: image", screen);
+        Assert.DoesNotContain("goLevelUpContain/texture_Ad", screen);
         Assert.True(Played(1));
 
         Run("wait 3");

@@ -26,6 +26,8 @@ public class PlayTests : GameTest
         Assert.Contains("goLevelContain/level: 关卡 1", screen);
         Assert.Contains("goLevelContain/target: 要求得分：[ff5e79]1000[-]", screen);
         Assert.Contains("goLevelContain/bonus: 过关奖励：" + DPopManager.GetBonusItem(1).Percent + "%概率得", screen);
+        Assert.Contains("goLevelContain/diamond: image", screen);
+        Assert.DoesNotContain("goLevelContain/magic", screen);
         Assert.DoesNotContain("goInfoContain", screen);
 
         Run("wait 1.5");
@@ -45,6 +47,7 @@ public class PlayTests : GameTest
             "4400",
             "1212");
         string board = Board();
+        Assert.DoesNotContain("goPass", Show());
 
         Run("tap 0 0");
         Assert.Equal(board, Board());
@@ -56,10 +59,11 @@ public class PlayTests : GameTest
         Assert.Equal(1, Main.goPopEffectContain.transform.childCount);
 
         Run("wait 1.2");
-        Assert.Contains("goInfoContain/score: 分数：1010", Show());
+        string screen = Show();
+        Assert.Contains("goInfoContain/score: 分数：1010", screen);
+        Assert.Contains("MainView/goPass: image", screen);
         Assert.Equal(10, Main.goPopItemContain.transform.childCount);
         Assert.Equal(Model(), Board());
-        Assert.True(Main.goPass.gameObject.activeSelf);
         Assert.Equal(1f, Main.goPass.alpha);
         Assert.NotEmpty(Main.Manager.SpecialItemList);
         Assert.Equal("0%", Main.goSkillText.text);
@@ -72,17 +76,19 @@ public class PlayTests : GameTest
     public void AfterFiveIdleSecondsAGroupFlashesUntilTheNextTap()
     {
         NewGame();
+        Assert.DoesNotContain("flashing:", Show());
         Run("wait 4.5");
 
         List<DPopItem> group = Main.Manager.GetCanClear();
+        string line = Show().Split('\n').Single((each) => each.StartsWith("flashing: ")).Trim();
+        Assert.Equal(group.Select((each) => each.X + " " + each.Y).OrderBy((each) => each), line.Substring(10).Split(", ").OrderBy((each) => each));
         var hearts = Main.goPopItemContain.transform.Cast<Transform>().Select((each) => each.GetComponent<GoPopItem>()).ToList();
         var flashing = hearts.Where((each) => group.Contains(each.Item)).ToList();
-        Assert.Equal(group.Count, flashing.Count);
         Assert.All(flashing, (each) => Assert.True(each.sprite.transform.localScale.x < 1f));
-        Assert.All(hearts.Except(flashing), (each) => Assert.Equal(1f, each.sprite.transform.localScale.x));
 
         Tap(group[0]);
         Run("wait 0.5");
+        Assert.DoesNotContain("flashing:", Show());
         Assert.All(flashing, (each) => Assert.Equal(Vector3.one, each.sprite.transform.localScale));
     }
 
@@ -106,7 +112,7 @@ public class PlayTests : GameTest
         Run("click goDaoJuContain/magic");
         Assert.Contains("GoMsg/text: 口红数量不足", Show());
         Assert.True(Shown(Main.goShopContain));
-        Assert.True(Main.goShopContain.button_toggles[1].ButtonToggle);
+        Assert.Contains("goShopContain/button_toggles1: on", Show());
     }
 
     [Fact]
@@ -124,7 +130,7 @@ public class PlayTests : GameTest
 
         Run("click goDaoJuContain/refresh");
         Assert.Contains("GoMsg/text: 香吻数量不足", Show());
-        Assert.True(Main.goShopContain.button_toggles[2].ButtonToggle);
+        Assert.Contains("goShopContain/button_toggles2: on", Show());
     }
 
     [Fact]

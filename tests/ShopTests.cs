@@ -8,24 +8,37 @@ public class ShopTests : GameTest
     {
         MgtCore.Diamond = 20;
         Start();
-        Run("click button_shop", "click goShopMagicContain/goShopMagicPrefab(Clone)/button_change");
+        Run("click button_shop");
+        string screen = Show();
+        Assert.Contains("goShopContain/button_toggles0: on", screen);
+        Assert.Contains("goShopDiamondPrefab(Clone)/left: 5个钻石", screen);
+        Assert.DoesNotContain("goShopMagicPrefab", screen);
+        Assert.DoesNotContain("goShopRefreshPrefab", screen);
+
+        Run("click goShopContain/button_toggles1", "click goShopMagicPrefab(Clone)/button_change");
         Assert.Equal(17, MgtCore.Diamond);
         Assert.Equal(4, MgtCore.Magic);
-        string screen = Show();
+        screen = Show();
         Assert.Contains("GoMsg/text: 成功兑换口红1个", screen);
         Assert.Contains("goShopContain/diamond: 17", screen);
+        Assert.DoesNotContain("goShopDiamondPrefab", screen);
 
-        Run("click goShopRefreshContain/goShopRefreshPrefab(Clone)/button_change");
-        Assert.Equal(15, MgtCore.Diamond);
-        Assert.Equal(4, MgtCore.Refresh);
+        Run("wait 0.5", "click goShopContain/button_toggles2", "click goShopRefreshPrefab(Clone)/button_change 2");
+        Assert.Equal(9, MgtCore.Diamond);
+        Assert.Equal(8, MgtCore.Refresh);
+        screen = Show();
+        Assert.Contains("goShopContain/button_toggles1: off", screen);
+        Assert.Contains("goShopContain/button_toggles2: on", screen);
+        Assert.Contains("GoMsg/text: 成功兑换香吻5个", screen);
 
         MgtCore.Diamond = 1;
-        Run("click goShopContain/button_toggles2", "wait 0.5", "click goShopRefreshContain/goShopRefreshPrefab(Clone)/button_change");
+        Run("wait 0.5", "click goShopRefreshPrefab(Clone)/button_change");
         Assert.Equal(1, MgtCore.Diamond);
-        Assert.Equal(4, MgtCore.Refresh);
-        Assert.Contains("GoMsg/text: 钻石不足", Show());
+        Assert.Equal(8, MgtCore.Refresh);
+        screen = Show();
+        Assert.Contains("GoMsg/text: 钻石不足", screen);
         Assert.True(Shown(Find<StartView>().goSaleContain));
-        Assert.True(Find<StartView>().goShopContain.button_toggles[0].ButtonToggle);
+        Assert.Contains("goShopContain/button_toggles0: on", screen);
 
         Run("wait 2.1");
         Assert.DoesNotContain("GoMsg/text", Show());

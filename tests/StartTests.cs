@@ -58,11 +58,12 @@ public class StartTests : GameTest
     public void SoundToggleFlipsSoundAndMusicAndIsSaved()
     {
         Start();
+        Assert.Contains("StartView/button_sound: on", Show());
         Run("click button_sound");
         Assert.False(MgtSound.Instance.Sound);
         Assert.False(MgtMusic.Instance.Music);
         Assert.False(MgtMusic.Instance.GetComponent<AudioSource>().isPlaying);
-        Assert.False(Find<StartView>().button_sound.GetComponent<GoButtonToggle>().ButtonToggle);
+        Assert.Contains("StartView/button_sound: off", Show());
 
         ForgetCache();
         Assert.False(MgtCore.Setting.Sound);
@@ -110,8 +111,8 @@ public class StartTests : GameTest
         Assert.Contains("goHelpContain/goHelpBonusContain/goHelpBonusItemPrefab(Clone)/level: 48", Show());
 
         Run("click goHelpContain/button_toggles1");
-        var tabs = Find<StartView>().goHelpContain.button_toggles;
-        Assert.False(tabs[0].ButtonToggle);
-        Assert.True(tabs[1].ButtonToggle);
+        string tabs = Show();
+        Assert.Contains("goHelpContain/button_toggles0: off", tabs);
+        Assert.Contains("goHelpContain/button_toggles1: on", tabs);
     }
 }
