@@ -268,9 +268,15 @@ public class Player
         return Engine.Roots.SelectMany(Visible);
     }
 
+    // The visible objects whose hierarchy path ends with PATH, in show's order.
+    private static IEnumerable<GameObject> Visible(string path)
+    {
+        return Visible().Where((each) => PathOf(each) == path || PathOf(each).EndsWith("/" + path));
+    }
+
     private static GameObject FindVisible(string path)
     {
-        return Visible().FirstOrDefault((each) => PathOf(each) == path || PathOf(each).EndsWith("/" + path));
+        return Visible(path).FirstOrDefault();
     }
 
     // The board's hearts on Main, null elsewhere.
@@ -338,8 +344,8 @@ public class Player
     // The Nth (from 1) of the visible objects with that path that can be tapped, in show's order.
     private void Click(string path, int n)
     {
-        GameObject go = Visible().Where((each) => PathOf(each) == path || PathOf(each).EndsWith("/" + path))
-            .Where((each) => each.GetComponent<Collider>() != null && each.GetComponent<Collider>().enabled).Skip(n - 1).FirstOrDefault();
+        GameObject go = Visible(path).Where((each) => each.GetComponent<Collider>() != null && each.GetComponent<Collider>().enabled)
+            .Skip(n - 1).FirstOrDefault();
         if (go == null)
         {
             output.WriteLine("nothing to click at " + path);
