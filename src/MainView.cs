@@ -2027,8 +2027,8 @@ public class MainView : GoBase
         LeanTween.moveLocal(temp, new Vector3[] 
         { 
             temp.transform.localPosition, 
-            new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(temp.transform.position.y, goPopHUDPos.y), 0),
-            new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(temp.transform.position.y, goPopHUDPos.y), 0),
+            new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(temp.transform.localPosition.y, goPopHUDPos.y), 0),
+            new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(temp.transform.localPosition.y, goPopHUDPos.y), 0),
             goPopHUDPos
         }, 1.5f + delayTime, new object[] { "orientToPath", true });
 

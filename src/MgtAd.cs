@@ -14,6 +14,7 @@ public class MgtAd : GoBase
         if (Instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
         Instance = this;
         this.name = Instance.GetType().Name;
@@ -34,6 +35,7 @@ public class MgtAd : GoBase
         if (www.bytesDownloaded == 0)
         {
             // 用备用地址尝试一次
+            www.Dispose();
             www = new WWW(string.Format("http://ads-backup.example/MainService.asmx/GetAd?appName={0}&longitude={1}&latitude={2}", "消灭星星3夏日少女版", Input.location.lastData.longitude, Input.location.lastData.latitude));
             yield return www;
         }
@@ -46,11 +48,13 @@ public class MgtAd : GoBase
 
             if (Ad != null)
             {
+                www.Dispose();
                 www = new WWW(Ad.ImgUri);
                 yield return www;
                 Texture = www.texture;
             }
         }
+        www.Dispose();
     }
 
     public Ad Ad { get; private set; }

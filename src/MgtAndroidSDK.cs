@@ -17,6 +17,7 @@ public class MgtAndroidSDK : GoBase
         if (Instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
         Instance = this;
         this.name = Instance.GetType().Name;

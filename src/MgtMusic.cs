@@ -28,9 +28,8 @@ public class MgtMusic : GoBase
     {
         base.Awake();
 
-        // Destroy is deferred, so the duplicate still replaces Instance below and keeps running
-        // this Awake.
-        if (Instance != null) Destroy(gameObject);
+        // Destroy is deferred, so the duplicate leaves this Awake at once and Instance stays.
+        if (Instance != null) { Destroy(gameObject); return; }
         Instance = this;
         name = Instance.GetType().Name;
         DontDestroyOnLoad(gameObject);

@@ -27,8 +27,8 @@ public class MgtSound : GoBase
     {
         base.Awake();
 
-        // Destroy is deferred; the newer duplicate still becomes Instance here.
-        if (Instance != null) Destroy(gameObject);
+        // Destroy is deferred, so the duplicate leaves this Awake at once and Instance stays.
+        if (Instance != null) { Destroy(gameObject); return; }
         Instance = this;
         name = Instance.GetType().Name;
         DontDestroyOnLoad(gameObject);

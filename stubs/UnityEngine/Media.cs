@@ -58,6 +58,11 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The stand-in holds no native buffer: the bytes go with the object.</summary>
+        public void Dispose()
+        {
+        }
+
         private static int BigEndian(byte[] data, int offset)
         {
             return data[offset] << 24 | data[offset + 1] << 16 | data[offset + 2] << 8 | data[offset + 3];
