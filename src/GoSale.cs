@@ -27,7 +27,7 @@ public class GoSale : GoBase
         
         MgtAndroidSDK.Instance.CallAndroidSdk(() =>
         {
-            string data = MgtAndroidSDK.Instance.CallAndroidSdk<string>("GetPayData");
+            string data = MgtAndroidSDK.Instance.CallAndroidSdk<string>(MgtAndroidSDK.CALL_PAY_DATA);
             if (string.IsNullOrEmpty(data))
             {
                 GoMsg.SetValue("购买取消，未扣款");
@@ -44,7 +44,7 @@ public class GoSale : GoBase
 
                 GoMsg.SetValue("成功购买优惠大礼包");
             }
-        }, "CallSdk", 3, "8");
+        }, MgtAndroidSDK.CALL_SDK, MgtAndroidSDK.CALL_SDK_PAY, "8");
     }
 
 }

@@ -196,7 +196,7 @@ public class GoShop : GoBase
         MgtAndroidSDK.Instance.CallAndroidSdk(
             () =>
             {
-                string result = MgtAndroidSDK.Instance.CallAndroidSdk<string>("GetPayData");
+                string result = MgtAndroidSDK.Instance.CallAndroidSdk<string>(MgtAndroidSDK.CALL_PAY_DATA);
                 if (string.IsNullOrEmpty(result))
                 {
                     GoMsg.SetValue("购买取消，未扣款");
@@ -211,8 +211,8 @@ public class GoShop : GoBase
                     GoMsg.SetValue("成功购买优惠大礼包");
                 }
             },
-            "CallSdk",
-            3,
+            MgtAndroidSDK.CALL_SDK,
+            MgtAndroidSDK.CALL_SDK_PAY,
             "8");
     }
 
@@ -224,7 +224,7 @@ public class GoShop : GoBase
         MgtAndroidSDK.Instance.CallAndroidSdk(
             () =>
             {
-                string result = MgtAndroidSDK.Instance.CallAndroidSdk<string>("GetPayData");
+                string result = MgtAndroidSDK.Instance.CallAndroidSdk<string>(MgtAndroidSDK.CALL_PAY_DATA);
                 if (string.IsNullOrEmpty(result))
                 {
                     GoMsg.SetValue("购买取消，未扣款");
@@ -237,8 +237,8 @@ public class GoShop : GoBase
                     GoMsg.SetValue(string.Format("成功购买钻石{0}个", goShopBuy.Qty));
                 }
             },
-            "CallSdk",
-            3,
+            MgtAndroidSDK.CALL_SDK,
+            MgtAndroidSDK.CALL_SDK_PAY,
             goShopBuy.Money.ToString());
     }
 

@@ -1586,7 +1586,7 @@ public class MainView : GoBase
 
             Action buySuccess = () =>
             {
-                string result = MgtAndroidSDK.Instance.CallAndroidSdk<string>("GetPayData");
+                string result = MgtAndroidSDK.Instance.CallAndroidSdk<string>(MgtAndroidSDK.CALL_PAY_DATA);
 
                 if (string.IsNullOrEmpty(result))
                 {
@@ -1602,7 +1602,7 @@ public class MainView : GoBase
                 }
             };
 
-            MgtAndroidSDK.Instance.CallAndroidSdk(buySuccess, "CallSdk", 3, Convert.ToString(0));
+            MgtAndroidSDK.Instance.CallAndroidSdk(buySuccess, MgtAndroidSDK.CALL_SDK, MgtAndroidSDK.CALL_SDK_PAY, "0");
         }
         else
         {
@@ -1896,7 +1896,7 @@ public class MainView : GoBase
 
                     Action buySuccess = () =>
                         {
-                            string result = MgtAndroidSDK.Instance.CallAndroidSdk<string>("GetPayData");
+                            string result = MgtAndroidSDK.Instance.CallAndroidSdk<string>(MgtAndroidSDK.CALL_PAY_DATA);
 
                             if (string.IsNullOrEmpty(result))
                             {
@@ -1914,7 +1914,7 @@ public class MainView : GoBase
                             }
                         };
 
-                    MgtAndroidSDK.Instance.CallAndroidSdk(buySuccess, "CallSdk", 3, Convert.ToString(0));
+                    MgtAndroidSDK.Instance.CallAndroidSdk(buySuccess, MgtAndroidSDK.CALL_SDK, MgtAndroidSDK.CALL_SDK_PAY, "0");
 
                     while (!revivalPay.HasValue)
                     {
@@ -2106,7 +2106,7 @@ public class MainView : GoBase
             Close_Click(null);
             if (hasClosed)
             {
-                MgtSound.Play(0);
+                MgtSound.Play(DSoundType.Click);
             }
             else
             {

@@ -242,7 +242,7 @@ public class StartView : GoBase
             Close_Click(null);
             if (hasClosed)
             {
-                MgtSound.Play(0);
+                MgtSound.Play(DSoundType.Click);
                 return;
             }
             Application.Quit();
