@@ -24,9 +24,9 @@ public class GoTutorial3 : GoBase {
 
     private int refreshNumber;
 
-    public void SetValue(int pMagic)
+    public void SetValue(int pRefresh)
     {
-        refreshNumber = pMagic;
+        refreshNumber = pRefresh;
     }
 
     private IEnumerator ShowContent()

@@ -110,7 +110,7 @@ public class MainView : GoBase
         }
         else if (MgtCore.Level == 1 && !MgtCore.Tutorial.Step1)
         {
-            List<DPopItem> temp = GSCore.String2Object<List<DPopItem>>(
+            List<DPopItem> tutorialItemList = GSCore.String2Object<List<DPopItem>>(
 @"
 <ArrayOfDPopItem>
   <DPopItem>
@@ -520,7 +520,7 @@ public class MainView : GoBase
   </DPopItem>
 </ArrayOfDPopItem>
 ");
-            Manager.Init(9, 9, 5, MgtCore.Level, temp);
+            Manager.Init(9, 9, 5, MgtCore.Level, tutorialItemList);
 
             goTutorial1.transform.localPosition = goShowPos;
             goTutorial1.SetAction((go) =>
@@ -535,7 +535,7 @@ public class MainView : GoBase
         }
         else if (MgtCore.Level == 2 && !MgtCore.Tutorial.Step2)
         {
-            List<DPopItem> temp = GSCore.String2Object<List<DPopItem>>(
+            List<DPopItem> tutorialItemList = GSCore.String2Object<List<DPopItem>>(
 @"
 <ArrayOfDPopItem>
   <DPopItem>
@@ -945,7 +945,7 @@ public class MainView : GoBase
   </DPopItem>
 </ArrayOfDPopItem>
 ");
-            Manager.Init(9, 9, 5, MgtCore.Level, temp);
+            Manager.Init(9, 9, 5, MgtCore.Level, tutorialItemList);
 
             goTutorial2.transform.localPosition = goShowPos;
             goTutorial2.SetAction((go) =>
@@ -961,7 +961,7 @@ public class MainView : GoBase
         }
         else if (MgtCore.Level == 3 && !MgtCore.Tutorial.Step3)
         {
-            List<DPopItem> temp = GSCore.String2Object<List<DPopItem>>(
+            List<DPopItem> tutorialItemList = GSCore.String2Object<List<DPopItem>>(
 @"
 <ArrayOfDPopItem>
   <DPopItem>
@@ -1371,7 +1371,7 @@ public class MainView : GoBase
   </DPopItem>
 </ArrayOfDPopItem>
 ");
-            Manager.Init(9, 9, 5, MgtCore.Level, temp);
+            Manager.Init(9, 9, 5, MgtCore.Level, tutorialItemList);
 
             goTutorial3.transform.localPosition = goShowPos;
             goTutorial3.SetAction((go) =>
@@ -1418,12 +1418,12 @@ public class MainView : GoBase
 
         foreach (var item in Manager.ItemList)
         {
-            GameObject temp = NGUITools.AddChild(goPopItemContain, goPopItemPrefab);
-            GoPopItem goPopItem = temp.GetComponent<GoPopItem>();
+            GameObject go = NGUITools.AddChild(goPopItemContain, goPopItemPrefab);
+            GoPopItem goPopItem = go.GetComponent<GoPopItem>();
             goPopItem.Item = item;
-            goPopItem.ClickAction = (temp2) =>
+            goPopItem.ClickAction = (clicked) =>
             {
-                Item_Click(temp2);
+                Item_Click(clicked);
             };
 
             GoPopItemList.Add(goPopItem);
@@ -1695,10 +1695,10 @@ public class MainView : GoBase
 
                 Manager.RefreshEach(go.GetComponent<GoPopItem>().Item, color);
 
-                List<GoPopItem> tempList = new List<GoPopItem>();
-                tempList.Add(go.GetComponent<GoPopItem>());
+                List<GoPopItem> refreshItemList = new List<GoPopItem>();
+                refreshItemList.Add(go.GetComponent<GoPopItem>());
 
-                OnItemRefresh(tempList);
+                OnItemRefresh(refreshItemList);
             }
 
         }
@@ -1763,13 +1763,13 @@ public class MainView : GoBase
 
         for (int i = 0; i < Manager.ClearedItemList.Count; i++)
         {
-            var temp = FindGoPopItem(Manager.ClearedItemList[i]);
+            var goPopItem = FindGoPopItem(Manager.ClearedItemList[i]);
 
-            CreateHUD(temp, Manager.ClearScore / Manager.ClearedItemList.Count, i);
+            CreateHUD(goPopItem, Manager.ClearScore / Manager.ClearedItemList.Count, i);
 
-            Destroy(temp.gameObject);
+            Destroy(goPopItem.gameObject);
 
-            GoPopItemList.Remove(temp);
+            GoPopItemList.Remove(goPopItem);
         }
 
         foreach (var item in Manager.MoveItemList)
@@ -1844,28 +1844,28 @@ public class MainView : GoBase
 
             if (Manager.IsLevelUp)
             {
-                DBonusItem temp = DPopManager.GetBonusItem(Manager.Level);
-                bool hasBonus = UnityEngine.Random.Range(0, 100) < temp.Percent;
+                DBonusItem bonusItem = DPopManager.GetBonusItem(Manager.Level);
+                bool hasBonus = UnityEngine.Random.Range(0, 100) < bonusItem.Percent;
 
                 if (hasBonus)
                 {
-                    switch (temp.Type)
+                    switch (bonusItem.Type)
                     {
                         case DBonusType.Diamond:
-                            MgtCore.Diamond += temp.Qty;
+                            MgtCore.Diamond += bonusItem.Qty;
                             break;
                         case DBonusType.Magic:
-                            MgtCore.Magic += temp.Qty;
+                            MgtCore.Magic += bonusItem.Qty;
                             break;
                         case DBonusType.Refresh:
-                            MgtCore.Refresh += temp.Qty;
+                            MgtCore.Refresh += bonusItem.Qty;
                             break;
                         default:
                             break;
                     }
                 }
 
-                goLevelUpContain.SetValue(temp, hasBonus);
+                goLevelUpContain.SetValue(bonusItem, hasBonus);
                 goLevelUpContain.transform.localPosition = goShowPos;
                 ChangeDaoJu();
 
@@ -1993,9 +1993,9 @@ public class MainView : GoBase
     {
         Destroy(goPopItem.gameObject);
 
-        GameObject temp = NGUITools.AddChild(goPopEffectContain, goPopEffectPrefab);
-        temp.transform.position = goPopItem.transform.position;
-        temp.transform.localPosition = new Vector3(temp.transform.localPosition.x, temp.transform.localPosition.y, 0);
+        GameObject effect = NGUITools.AddChild(goPopEffectContain, goPopEffectPrefab);
+        effect.transform.position = goPopItem.transform.position;
+        effect.transform.localPosition = new Vector3(effect.transform.localPosition.x, effect.transform.localPosition.y, 0);
     }
 
     private void StartFlashingItem(GoPopItem goPopItem)
@@ -2019,23 +2019,23 @@ public class MainView : GoBase
     {
         float delayTime = Math.Min(index * 0.05f, 1);
 
-        GameObject temp = NGUITools.AddChild(goPopHUDContain, goPopHUDPrefab);
+        GameObject goPopHUD = NGUITools.AddChild(goPopHUDContain, goPopHUDPrefab);
 
-        temp.transform.position = goPopItem.transform.position;
-        temp.transform.localPosition = new Vector3(temp.transform.localPosition.x, temp.transform.localPosition.y, 0);
+        goPopHUD.transform.position = goPopItem.transform.position;
+        goPopHUD.transform.localPosition = new Vector3(goPopHUD.transform.localPosition.x, goPopHUD.transform.localPosition.y, 0);
 
-        LeanTween.moveLocal(temp, new Vector3[] 
+        LeanTween.moveLocal(goPopHUD, new Vector3[] 
         { 
-            temp.transform.localPosition, 
-            new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(temp.transform.localPosition.y, goPopHUDPos.y), 0),
-            new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(temp.transform.localPosition.y, goPopHUDPos.y), 0),
+            goPopHUD.transform.localPosition, 
+            new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(goPopHUD.transform.localPosition.y, goPopHUDPos.y), 0),
+            new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(goPopHUD.transform.localPosition.y, goPopHUDPos.y), 0),
             goPopHUDPos
         }, 1.5f + delayTime, new object[] { "orientToPath", true });
 
-        LeanTween.scale(temp, Vector3.zero, 1.5f + delayTime,
+        LeanTween.scale(goPopHUD, Vector3.zero, 1.5f + delayTime,
             new object[] { "ease", LeanTweenType.easeInBack, "onComplete", "CompleteMove" });
 
-        temp.GetComponent<GoPopHUD>().LabelText = hud.ToString();
+        goPopHUD.GetComponent<GoPopHUD>().LabelText = hud.ToString();
     }
 
     private void ChangePass(bool show)
