@@ -254,7 +254,7 @@ public class GoShop : GoBase
             {
                 ShowSaleAction(null);
             }
-            GoMsg.SetValue(string.Format("钻石不足", goShopChange.Qty));
+            GoMsg.SetValue("钻石不足");
             return;
         }
 
@@ -277,7 +277,7 @@ public class GoShop : GoBase
             {
                 ShowSaleAction(null);
             }
-            GoMsg.SetValue(string.Format("钻石不足", goShopChange.Qty));
+            GoMsg.SetValue("钻石不足");
             return;
         }
 

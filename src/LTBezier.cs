@@ -33,9 +33,9 @@ public class LTBezier
 		this.arcLengths[0] = 0f;
 		Vector3 previous = a;
 		float totalLength = 0f;
-		for (int i = 1; (float)i <= this.len; i++)
+		for (int i = 1; i <= this.len; i++)
 		{
-			Vector3 current = this.bezierPoint((float)i * precision);
+			Vector3 current = this.bezierPoint(i * precision);
 			totalLength += (previous - current).magnitude;
 			this.arcLengths[i] = totalLength;
 			previous = current;
@@ -57,7 +57,7 @@ public class LTBezier
 		int index = 0;
 		while (low < high)
 		{
-			index = low + (int)((float)(high - low) / 2f);
+			index = low + (int)((high - low) / 2f);
 			if (this.arcLengths[index] < targetLength)
 			{
 				low = index + 1;
@@ -75,7 +75,7 @@ public class LTBezier
 		{
 			index = 0;
 		}
-		return ((float)index + (targetLength - this.arcLengths[index]) / (this.arcLengths[index + 1] - this.arcLengths[index])) / this.len;
+		return (index + (targetLength - this.arcLengths[index]) / (this.arcLengths[index + 1] - this.arcLengths[index])) / this.len;
 	}
 
 	private Vector3 bezierPoint(float t)

@@ -1,19 +1,11 @@
 public static class MgtCore {
-	//PREF_FILE_NAME -> 0.data
 	private const string PREF_FILE_NAME = "0.data";
-	//BEST_SCORE_FILE_NAME -> 1.data
 	private const string BEST_SCORE_FILE_NAME = "1.data";
-	//GAME_TIPS_INDEX_FILE_NAME -> 2.data
 	private const string GAME_TIPS_INDEX_FILE_NAME = "2.data";
-	//DIAMOND_FILE_NAME -> 3.data
 	private const string DIAMOND_FILE_NAME = "3.data";
-	//MAGIC_FILE_NAME -> 6.data
 	private const string MAGIC_FILE_NAME = "6.data";
-	//REFRESH_FILE_NAME -> 4.data
 	private const string REFRESH_FILE_NAME = "4.data";
-	//SETTING_FILE_NAME -> 5.data
 	private const string SETTING_FILE_NAME = "5.data";
-	//TUTORIAL_FILE_NAME -> 7.data
 	private const string TUTORIAL_FILE_NAME = "7.data";
 
 	/// <summary>
@@ -141,12 +133,12 @@ public static class MgtCore {
 		get {
 			// The index is read before the increment, so the tip returned is the one saved last
 			// time, not the next one.
-			string xGameTip = _GameTips[GameTipsIndex];
+			string gameTip = _GameTips[GameTipsIndex];
 			GameTipsIndex++;
 			// The wrap check runs after the increment and compares against the array length, so
 			// the index saved stays in 0 to length - 1 when it starts in that range.
 			if (GameTipsIndex == _GameTips.Length) GameTipsIndex = 0;
-			return xGameTip;
+			return gameTip;
 		}
 	}
 	private static int GameTipsIndex {

@@ -3,10 +3,6 @@ using System.Xml.Serialization;
 [AddComponentMenu("11_Core/SplashView")]
 public class SplashView : GoBase {
 
-    public SplashView ()
-    {
-    }
-
     protected override void Start ()
     {
         base.Start();

@@ -84,7 +84,7 @@ public class StartView : GoBase
         //Resume
         button_resume.ClickAction = delegate(GameObject go)
         {
-            // Ignores clicks while the button is disabled, which line 114 sets when there is no
+            // Ignores clicks while the button is disabled, as it is set below when there is no
             // saved progress.
             if (!go.GetComponent<GoButtonEnable>().ButtonEnabled)
             {
@@ -94,7 +94,7 @@ public class StartView : GoBase
             LeanTween.moveLocalX(button_resume.gameObject, 500, 0.5f,
                 new object[] { "ease", LeanTweenType.easeInBack, "onComplete", "GoToView", "onCompleteTarget", gameObject });
         };
-        button_resume.GetComponent<GoButtonEnable>().ButtonEnabled = !(MgtCore.Pref == null);
+        button_resume.GetComponent<GoButtonEnable>().ButtonEnabled = MgtCore.Pref != null;
 
         //商店点击事件
         button_shop.ClickAction = delegate(GameObject go)
