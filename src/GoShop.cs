@@ -67,7 +67,7 @@ public class GoShop : GoBase
         goShopDiamondContain.GetComponent<UIGrid>().repositionNow = true;
         #endregion
 
-        #region 激光兑换
+        #region 口红兑换
         /*
          * 1 -> 3
          * 5 -> 15
